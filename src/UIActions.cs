@@ -90,4 +90,7 @@ public partial class UIActions : IInputActionCollection, IDisposable
         }
     }
     public UIControlsActions @UIControls => new UIControlsActions(this);
+    public interface IUIControlsActions
+    {
+    }
 }
