@@ -36,6 +36,7 @@ public static class Program
     public static void Start(string scene)
     {
         Scenes.Register();
+        Input.held.Clear();
         foreach (var left in Engine.objects.ToArray())
         {
             GameObject.Destroy(left);
