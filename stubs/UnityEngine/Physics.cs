@@ -27,9 +27,9 @@ namespace UnityEngine
         public bool isKinematic;
 
         // A force acts over one physics step of 0.02 s on a body of mass 1
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force)
         {
-            velocity += mode == ForceMode.Force ? force * 0.02f : force;
+            velocity += force * 0.02f;
         }
 
         public void AddForce(float x, float y, float z)
@@ -37,7 +37,7 @@ namespace UnityEngine
             AddForce(new Vector3(x, y, z));
         }
 
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
             angularVelocity += transform.rotation * (mode == ForceMode.Force ? torque * 0.02f : torque);
             if (angularVelocity.magnitude > maxAngularVelocity)
