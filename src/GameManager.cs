@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
                 foreach (var player in FindObjectsOfType<Player>())
                 {
                     player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
-                    player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+                    player.GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezeRotation;
                 }
                 PlayerPrefs.SetInt("playercount", playercount);
                 SceneManager.LoadScene("SampleScene");
@@ -319,10 +319,10 @@ public class GameManager : MonoBehaviour
 
                 foreach (Player player in players)
                 {
-                    //Check which player has the most hits
+                    //Check which player of the winning team has the most hits
                     if (player.tag.ToLower().Contains("teama"))
                     {
-                        if (player.mvpCount > mvpCount)
+                        if (counterTeamA != 0 && player.mvpCount > mvpCount)
                         {
                             mvpCount = player.mvpCount;
                             winningPlayer = player;
@@ -330,7 +330,7 @@ public class GameManager : MonoBehaviour
                     }
                     else
                     {
-                        if (player.mvpCount > mvpCount)
+                        if (counterTeamA == 0 && player.mvpCount > mvpCount)
                         {
                             mvpCount = player.mvpCount;
                             winningPlayer = player;

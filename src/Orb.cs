@@ -57,8 +57,7 @@ public class Orb : MonoBehaviour
             Sounds.MyInstance.StopSound(Sounds.MyInstance.orbInGame);
             Sounds.MyInstance.PlaySound(Sounds.MyInstance.orbDestroy);
             Destroy(gameObject);
+            GameObject.FindGameObjectWithTag(player).GetComponent<Player>().laserAvailable = true;
         }
-
-        GameObject.FindGameObjectWithTag(player).GetComponent<Player>().laserAvailable = true;
     }
 }

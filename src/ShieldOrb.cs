@@ -59,8 +59,7 @@ public class ShieldOrb : MonoBehaviour
             Sounds.MyInstance.StopSound(Sounds.MyInstance.orbInGame);
             Sounds.MyInstance.PlaySound(Sounds.MyInstance.orbDestroy);
             Destroy(gameObject);
+            GameObject.FindGameObjectWithTag(toBeRemovedShield).GetComponent<Player>().currentPlatform.shieldAvailable = true;
         }
-
-        GameObject.FindGameObjectWithTag(toBeRemovedShield).GetComponent<Player>().currentPlatform.shieldAvailable = true;
     }
 }

@@ -78,6 +78,7 @@ public class GameTests
         Assert.Equal("START", UIManager.MyInstance.countDown.text);
         Run("wait 1.5");
         Assert.Equal("SampleScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation, Tagged("TeamA1").GetComponent<Rigidbody>().constraints);
         Assert.Equal(2, PlayerPrefs.GetInt("playercount"));
     }
 
@@ -132,18 +133,23 @@ public class GameTests
     [Fact]
     public void LaserOrbGivesTheLaserWhichCountsEachEnemyOnce()
     {
-        Arena("wait 25", "TeamA1 Shoot", "TeamA1 Shoot", "collide Orb TeamA1Arrow");
+        Arena("wait 25", "collide Orb TeamB1", "TeamB1 Shoot", "TeamB1 Shoot", "TeamA1 Shoot", "TeamA1 Shoot", "collide Orb TeamA1Arrow");
+        Assert.NotNull(Tagged("TeamB1Arrow"));
         Assert.Null(Object.FindObjectOfType<Orb>());
         Run("TeamA1 Shoot", "wait 0.3", "trigger TeamB1 plattform_R1", "wait 0.2", "trigger Laser TeamB1", "trigger Laser TeamB1", "wait 0.4");
         Assert.Equal(1, Tagged("TeamA1").GetComponent<Player>().mvpCount);
         Assert.InRange(GameManager.MyInstance.plattform_R1.transform.position.y, 1f, 1.1f);
+        Run("trigger TeamA1 Death");
+        Assert.Contains("PlayerTwo (0 hits) is MVP!", UIManager.MyInstance.winners.text);
     }
 
     [Fact]
     public void ShieldOrbRaisesAShieldThatStopsArrowsUntilALaserBreaksIt()
     {
-        Arena("wait 25", "TeamB1 Shoot", "TeamB1 Shoot", "trigger TeamB1 plattform_R1", "collide ShieldOrb TeamB1Arrow");
+        Arena("wait 25", "trigger TeamB1 plattform_R1", "collide ShieldOrb TeamB1");
         var platform = GameManager.MyInstance.plattform_R1;
+        Assert.False(platform.GetComponentInChildren<SphereCollider>().enabled);
+        Run("TeamB1 Shoot", "TeamB1 Shoot", "collide ShieldOrb TeamB1Arrow");
         Assert.True(platform.GetComponentInChildren<SphereCollider>().enabled);
         Assert.True(platform.GetComponentInChildren<Rotationscript>().GetComponent<ParticleSystem>().isPlaying);
         Run("TeamA1 Shoot", "TeamA1 Shoot", "TeamA1 Shoot", "TeamA1 Shoot", "collide Orb TeamA1Arrow", "collide TeamB1 TeamA1Arrow", "wait 0.2");
