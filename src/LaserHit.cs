@@ -8,7 +8,7 @@ public class LaserHit : MonoBehaviour
 	private int hitCount = 0;
 	private Player[] fourPlayersMax = new Player[4];
 	private Player[] playersAlreadyHit = new Player[4];
-	private int i;
+	private int triggerCount;
 
 	private void Awake()
 	{
@@ -26,7 +26,7 @@ public class LaserHit : MonoBehaviour
 
 	private void OnTriggerEnter(Collider col)
 	{
-		i++;
+		triggerCount++;
 		if (!col.tag.ToLower().Contains("platform")
          && !col.tag.ToLower().Contains("death")
 		 && hitCount < 4)
@@ -35,11 +35,11 @@ public class LaserHit : MonoBehaviour
 			{
 				if(myPlayer.ToLower().Contains("teama") && col.tag == "ShieldTeamB")
 				{
-					playerWhoShotLaser.platformsAlreadyHit[i] = col.GetComponentInParent<Platform>();
+					playerWhoShotLaser.platformsAlreadyHit[triggerCount] = col.GetComponentInParent<Platform>();
 				}	
 				else if (myPlayer.ToLower().Contains("teamb") && col.tag == "ShieldTeamA")
 				{
-					playerWhoShotLaser.platformsAlreadyHit[i] = col.GetComponentInParent<Platform>();
+					playerWhoShotLaser.platformsAlreadyHit[triggerCount] = col.GetComponentInParent<Platform>();
 				}
 			}
 			else
