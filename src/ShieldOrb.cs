@@ -48,10 +48,10 @@ public class ShieldOrb : MonoBehaviour
 
     private void OnCollisionEnter(Collision col)
     {
-        var team = col.collider.tag.Remove(0, 6);
-        var toBeRemovedShield = col.collider.tag.Replace("Arrow", "");
+        var arrows = col.collider.tag.Remove(0, 6);
+        var player = col.collider.tag.Replace("Arrow", "");
 
-        if (team == "Arrow")
+        if (arrows == "Arrow")
         {
             Destroy(col.gameObject);
             Instantiate(GameManager.MyInstance.shieldOrbSpawnParticles, transform.position, transform.rotation);
@@ -59,7 +59,7 @@ public class ShieldOrb : MonoBehaviour
             Sounds.MyInstance.StopSound(Sounds.MyInstance.orbInGame);
             Sounds.MyInstance.PlaySound(Sounds.MyInstance.orbDestroy);
             Destroy(gameObject);
-            GameObject.FindGameObjectWithTag(toBeRemovedShield).GetComponent<Player>().currentPlatform.shieldAvailable = true;
+            GameObject.FindGameObjectWithTag(player).GetComponent<Player>().currentPlatform.shieldAvailable = true;
         }
     }
 }
