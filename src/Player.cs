@@ -332,14 +332,14 @@ public class Player : MonoBehaviour
             }
             else
             {
-                var clip = Sounds.MyInstance.fireArrow;
-                var bow = Sounds.MyInstance.fireBow;
-                bow.volume = chargeValue / 6000;
-                clip.volume = chargeValue / 6000;
-                bow.panStereo = transform.position.x / 10;
-                clip.panStereo = transform.position.x / 10;
-                bow.Play();
-                clip.Play();
+                var arrowSound = Sounds.MyInstance.fireArrow;
+                var bowSound = Sounds.MyInstance.fireBow;
+                bowSound.volume = chargeValue / 6000;
+                arrowSound.volume = chargeValue / 6000;
+                bowSound.panStereo = transform.position.x / 10;
+                arrowSound.panStereo = transform.position.x / 10;
+                bowSound.Play();
+                arrowSound.Play();
                 Fire();
                 isPoweringUp = false;
 
