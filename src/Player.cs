@@ -214,11 +214,11 @@ public class Player : MonoBehaviour
 
             if (isGarshing == true)
             {
-                characterAnimator.SetLayerWeight(5, Math.Abs(rb.velocity.x / 1));
+                characterAnimator.SetLayerWeight(5, Math.Abs(rb.velocity.x));
             }
             else
             {
-                characterAnimator.SetLayerWeight(4, Math.Abs(rb.velocity.x / 1));
+                characterAnimator.SetLayerWeight(4, Math.Abs(rb.velocity.x));
                 characterAnimator.SetLayerWeight(5, 0f);
             }
 
@@ -468,7 +468,7 @@ public class Player : MonoBehaviour
     private void Fire()
     {
         string team = tag.Remove(0,4);
-        GameObject tempArrow = (Instantiate(arrow, arrowSpawnPoint.transform.position, bow.transform.rotation));
+        GameObject tempArrow = Instantiate(arrow, arrowSpawnPoint.transform.position, bow.transform.rotation);
         arrowMaterial.color = ownColor.color;
         arrowMaterial.SetColor("_EmissionColor", ownColor.color);
         tempArrow.GetComponent<Renderer>().material = arrowMaterial;

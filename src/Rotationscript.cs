@@ -9,6 +9,6 @@ public class Rotationscript : MonoBehaviour
 
     void Update()
     {
-        transform.Rotate((new Vector3(0f, 1f, 1f)) * Time.deltaTime * rotationspeed);
+        transform.Rotate(new Vector3(0f, 1f, 1f) * Time.deltaTime * rotationspeed);
     }
 }
